@@ -617,8 +617,8 @@ public class PlayerManager : MonoBehaviour
                 {
                     Hand_Caster.transform.GetChild(0).GetComponent<CardInfoScript>().HideCardInfo();
                     Hand_Caster.transform.GetChild(0).gameObject.transform.SetParent(Ruine.transform,false);
-                    // The returned card is moved into the slot index recorded by CastCard7, taking
-                    // the place of the chosen Ruine card.
+                    // The returned card is moved into the slot index recorded by CastCard7 or
+                    // EnemyChoice7, taking the place of the chosen Ruine card.
                     Ruine.transform.GetChild(Ruine.transform.childCount-1).SetSiblingIndex(Index);
 
                     TempCard.transform.SetParent(Hand_Caster.transform,false);
@@ -919,6 +919,7 @@ public class PlayerManager : MonoBehaviour
         int Rand = rnd.Next(0, Ruine.transform.childCount);
 
         TempCard = Ruine.transform.GetChild(Rand).gameObject;
+        Index = Rand;
 
         EnemySwap();
     }
