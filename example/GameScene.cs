@@ -1,10 +1,12 @@
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The game scene as the engine would load it from the scene file: every object that the scripts
-/// find by name, all active, and the card prefabs in GameManagerScript's fields, out of the scene.
+/// find by name, all active, and the card prefabs in GameManagerScript's fields, out of the scene;
+/// then the buttons, the dropdown sample and the two input fields of the other scripts.
 /// </summary>
 public static class GameScene
 {
@@ -13,11 +15,21 @@ public static class GameScene
         var canvas = new GameObject("Main Canvas");
         foreach (var name in new[] { "Ruine", "Stack", "Hand", "Hand_Enemy", "Reset", "Reset_Enemy", "ImageSwap", "StackCard", "StartScreen", "GameName", "PlayButton" })
             Child(name, canvas);
-        foreach (var name in new[] { "PanelText", "TurnText", "PhaseText" })
+        foreach (var name in new[] { "PanelText", "TurnText", "PhaseText", "DigitsInput", "PhoneInput" })
             Child(name, canvas).AddComponent<TextMeshProUGUI>();
         Child("Result", Child("GameEnd", canvas)).AddComponent<TextMeshProUGUI>();
         Child("ButtonSwapYes", canvas).AddComponent<ButtonScript>();
         Child("ButtonSwapNo", canvas).AddComponent<ButtonScript>();
+        Child("ExitButton", canvas).AddComponent<ButtonExit>();
+        Child("FullScreenButton", canvas).AddComponent<ScreenScript>();
+        Child("SceneButton", canvas).AddComponent<SceneChanger>();
+
+        var sample = Child("DropdownSample", canvas).AddComponent<DropdownSample>();
+        Serialize(sample, "text", Child("SampleText", sample.gameObject).AddComponent<TextMeshProUGUI>());
+        Serialize(sample, "dropdownWithoutPlaceholder", Child("DropdownWithoutPlaceholder", sample.gameObject).AddComponent<TMP_Dropdown>());
+        var withPlaceholder = Child("DropdownWithPlaceholder", sample.gameObject).AddComponent<TMP_Dropdown>();
+        withPlaceholder.value = -1;
+        Serialize(sample, "dropdownWithPlaceholder", withPlaceholder);
 
         var manager = new GameObject("GameManager").AddComponent<GameManagerScript>();
         manager.oneObj = Card("1");
@@ -55,4 +67,7 @@ public static class GameScene
         child.transform.SetParent(parent.transform, false);
         return child;
     }
+
+    static void Serialize(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 }

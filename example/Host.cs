@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -14,7 +15,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Host
 {
-    const string Usage = "Commands: play, click AREA N, yes, no\n";
+    const string Usage = "Commands: play, click AREA N, yes, no, exit, fullscreen, scene NAME, select A B, selected, digits TEXT, phone TEXT\n";
 
     /// <summary>Registers the scene in the build settings, loads it and runs Awake and Start.</summary>
     public static void Load()
@@ -71,6 +72,26 @@ public static class Host
                     if (words[0] == "yes") button.GetComponent<ButtonScript>().OnClickYes();
                     else button.GetComponent<ButtonScript>().OnClickNo();
                     return "";
+                case "exit":
+                    GameObject.Find("ExitButton").GetComponent<ButtonExit>().OnClick();
+                    return "";
+                case "fullscreen":
+                    GameObject.Find("FullScreenButton").GetComponent<ScreenScript>().OnClick();
+                    return "";
+                case "scene":
+                    GameObject.Find("SceneButton").GetComponent<SceneChanger>().ChangeScene(words[1]);
+                    return "";
+                case "select":
+                    GameObject.Find("DropdownWithoutPlaceholder").GetComponent<TMP_Dropdown>().value = int.Parse(words[1]);
+                    GameObject.Find("DropdownWithPlaceholder").GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
+                    return "";
+                case "selected":
+                    GameObject.Find("DropdownSample").GetComponent<DropdownSample>().OnButtonClick();
+                    return Text(GameObject.Find("SampleText")) + "\n";
+                case "digits":
+                    return Type(GameObject.Find("DigitsInput"), new TMP_DigitValidator(), words[1]);
+                case "phone":
+                    return Type(GameObject.Find("PhoneInput"), new TMP_PhoneNumberValidator(), words[1]);
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException or FormatException)
@@ -85,7 +106,7 @@ public static class Host
         return Usage;
     }
 
-    /// <summary>What the screen shows: the start screen, or the turn, the phase, each area's cards (# face down), the deck, the prompt and the result.</summary>
+    /// <summary>What the screen shows: the start screen, or the turn, the phase, each area's cards (# face down), the deck, the prompt and the result; then the window's mode.</summary>
     public static string Display()
     {
         var players = GameObject.Find("PlayerManager").GetComponent<PlayerManager>();
@@ -101,7 +122,20 @@ public static class Host
             if (players.PanelText.activeInHierarchy) screen.AppendLine(Text(players.PanelText) + " (yes/no)");
             if (players.GameEnd.activeInHierarchy) screen.AppendLine(Text(players.Result));
         }
-        return screen.ToString();
+        return screen.AppendLine(Screen.fullScreen ? "Full screen" : "Windowed").ToString();
+    }
+
+    /// <summary>Types into an input field one character at a time, each through its validator as the field calls it.</summary>
+    static string Type(GameObject field, TMP_InputValidator validator, string typed)
+    {
+        var text = Text(field);
+        foreach (var ch in typed)
+        {
+            var pos = text.Length;
+            validator.Validate(ref text, ref pos, ch);
+        }
+        field.GetComponent<TextMeshProUGUI>().text = text;
+        return text + "\n";
     }
 
     static string Face(Transform card)
@@ -110,5 +144,5 @@ public static class Host
         return info.HideObj.activeSelf ? "#" : info.getNumber();
     }
 
-    static string Text(GameObject shown) => shown.GetComponent<TMPro.TextMeshProUGUI>().text;
+    static string Text(GameObject shown) => shown.GetComponent<TextMeshProUGUI>().text;
 }

@@ -81,7 +81,7 @@ public class MatchTests
     {
         var players = Table("4 7", "X", "5", "1 1");
         Do("click Hand 0");
-        Assert.EndsWith("Победа\n", Host.Display());
+        Assert.Contains("Победа\n", Host.Display());
 
         Do("play");
         Assert.Equal(3, players.Hand.transform.childCount + players.Hand_Enemy.transform.childCount);
@@ -210,7 +210,7 @@ public class MatchTests
 
         EngineLoop.Step(2.1f);
         Assert.Equal("Hand_Enemy: 5", Line("Hand_Enemy"));
-        Assert.EndsWith("Поражение\n", Host.Display());
+        Assert.Contains("Поражение\n", Host.Display());
     }
 
     [Theory]
