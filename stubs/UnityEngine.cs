@@ -157,7 +157,7 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<Object> destroys = new List<Object>();
 
-        public static float time { get; private set; }
+        internal static float time;
 
         /// <summary>
         /// Advances game time, calls Start once and Update on the scene's active behaviours, runs the
