@@ -9,8 +9,8 @@ using Xunit;
 /// <summary>A match through the host's scene, its commands and the engine's frame step.</summary>
 public class MatchTests
 {
-    /// <summary>Starts a match that the player begins, clears its deal and lays the given cards and deck.</summary>
-    static PlayerManager Table(string hand, string enemy, string ruine, string deck)
+    /// <summary>Loads the scene and clicks play until the given side begins.</summary>
+    static PlayerManager NewMatch(bool playerBegins)
     {
         PlayerManager players;
         do
@@ -19,7 +19,14 @@ public class MatchTests
             Do("play");
             players = GameObject.Find("PlayerManager").GetComponent<PlayerManager>();
         }
-        while (!players.MyTurn);
+        while (players.MyTurn != playerBegins);
+        return players;
+    }
+
+    /// <summary>Starts a match that the player begins, clears its deal and lays the given cards and deck.</summary>
+    static PlayerManager Table(string hand, string enemy, string ruine, string deck)
+    {
+        var players = NewMatch(true);
         players.ClearGame();
         var manager = players.GameManager.GetComponent<GameManagerScript>();
         var prefabs = new[] { manager.oneObj, manager.twoObj, manager.threeObj, manager.fourObj, manager.fiveObj, manager.sixObj, manager.sevenObj, manager.eightObj, manager.tenObj };
@@ -39,7 +46,7 @@ public class MatchTests
 
     static string[] Values(string cards) => cards.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 
-    static string Do(string command, float seconds = 0)
+    internal static string Do(string command, float seconds = 0)
     {
         var said = Host.Command(command);
         EngineLoop.Step(seconds);
@@ -56,15 +63,7 @@ public class MatchTests
     [Fact]
     public void NewMatchDealsTheTableAndTheOpponentOpensTwoSecondsLater()
     {
-        PlayerManager players;
-        do
-        {
-            Host.Load();
-            Assert.StartsWith("[Start screen]", Host.Display());
-            Do("play");
-            players = GameObject.Find("PlayerManager").GetComponent<PlayerManager>();
-        }
-        while (players.MyTurn);
+        var players = NewMatch(false);
         Assert.StartsWith("Ход противника | Фаза сражений", Host.Display());
         Assert.Equal((1, 2), (players.Hand.transform.childCount, players.Hand_Enemy.transform.childCount));
         Assert.Equal("Ruine: #", Line("Ruine"));

@@ -1,18 +1,12 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static MatchTests;
 
 /// <summary>The exit, full screen, scene change, dropdown and input scripts through the host's scene and commands.</summary>
 public class OtherScriptsTests
 {
     public OtherScriptsTests() => Host.Load();
-
-    static string Do(string command)
-    {
-        var said = Host.Command(command);
-        EngineLoop.Step(0);
-        return said;
-    }
 
     [Fact]
     public void ExitEndsTheRun()
