@@ -835,7 +835,7 @@ public class PlayerManager : MonoBehaviour
 
     /// <summary>
     /// Revealing a "5" ends the game for whoever's turn it is. Any other card is destroyed after 2
-    /// s, and the turn passes.
+    /// s, and the turn passes; CardPlaying ignores the player's touches meanwhile.
     /// </summary>
     void Investigation(GameObject card)
     {
@@ -847,6 +847,7 @@ public class PlayerManager : MonoBehaviour
             return;
         }
 
+        CardPlaying = true;
         TempCard = card;
         Invoke("DestroyAndChangeTurn", 2);
     }

@@ -197,14 +197,15 @@ public class MatchTests
     [Fact]
     public void InvestigationGoesToTheLowerCardUntilTheFiveIsFound()
     {
-        Table("1 2", "5", "8", "");
+        Table("1 2", "5", "8 6", "");
         Do("click Hand 0");
         Assert.StartsWith("Ваш ход | Фаза расследования", Host.Display());
 
         Do("click Ruine 0");
-        Assert.Equal("Ruine: 8", Line("Ruine"));
+        Do("click Ruine 1");
+        Assert.Equal("Ruine: 8 #", Line("Ruine"));
         EngineLoop.Step(2.1f);
-        Assert.Equal("Ruine:", Line("Ruine"));
+        Assert.Equal("Ruine: #", Line("Ruine"));
         Assert.StartsWith("Ход противника | Фаза расследования", Host.Display());
 
         EngineLoop.Step(2.1f);
