@@ -76,7 +76,7 @@ public class GameManagerScript : MonoBehaviour
         AllCards.Add(tenObj);
         AllCards.Add(tenObj);
 
-        Debug.Log((AllCards.Count));
+        Debug.Log(AllCards.Count);
 
         // Next's upper bound is exclusive, so FirstPlayer is 1 or 2 with equal odds.
         int FirstPlayer = new System.Random().Next(1, 3);

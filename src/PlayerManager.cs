@@ -580,8 +580,7 @@ public class PlayerManager : MonoBehaviour
                     Stack.transform.GetChild(0).gameObject.transform.SetParent(Hand_Caster.transform,false);                
                 }
 
-                var stackTopCard = Stack.transform.GetChild(0).gameObject;
-                ChangeTurnAndDealCardForCastGeneral(MyTurn, stackTopCard); 
+                ChangeTurnAndDealCardForCastGeneral(MyTurn, Stack.transform.GetChild(0).gameObject); 
 
                 Cast2 = false;
             }
