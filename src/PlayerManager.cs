@@ -284,7 +284,7 @@ public class PlayerManager : MonoBehaviour
     /// This is the card 2 variant. Instead of dealing from the deck, it hands the card left on the
     /// Stack to the next player and restores the deck image.
     /// </summary>
-    public void ChangeTurnAndDealCardForCastGeneral(bool playerPlay, GameObject card)
+    public void ChangeTurnAndDealStackCard(bool playerPlay, GameObject card)
     {
         StackCard.SetActive(true);
 
@@ -580,7 +580,7 @@ public class PlayerManager : MonoBehaviour
                     Stack.transform.GetChild(0).gameObject.transform.SetParent(Hand_Caster.transform,false);                
                 }
 
-                ChangeTurnAndDealCardForCastGeneral(MyTurn, Stack.transform.GetChild(0).gameObject); 
+                ChangeTurnAndDealStackCard(MyTurn, Stack.transform.GetChild(0).gameObject); 
 
                 Cast2 = false;
             }
